@@ -1,5 +1,6 @@
 using System;
 using QuaraTor;
+using HttpUtils = QuaraTor.HttpUtils;
 using Newtonsoft.Json;
 using DorviRel.Model;
 

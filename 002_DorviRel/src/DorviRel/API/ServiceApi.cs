@@ -1,5 +1,6 @@
 using System;
 using QuaraTor;
+using HttpUtils = QuaraTor.HttpUtils;
 using DorviRel.Model;
 
 namespace DorviRel.API

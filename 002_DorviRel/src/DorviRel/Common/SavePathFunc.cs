@@ -42,7 +42,7 @@ namespace DorviRel.Common
         {
             // Every path below is rooted at %LOCALAPPDATA%\DorviRel. It is the same for every
             // logged-in account on one Windows user, not per client user.
-            string dirPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DorviRel");
+            string dirPath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "DorviRel");
             // CreateDirectory already succeeds when the folder exists; the check only skips that
             // call.
             if (!Directory.Exists(dirPath))

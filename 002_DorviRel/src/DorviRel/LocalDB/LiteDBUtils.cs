@@ -78,7 +78,7 @@ namespace DorviRel.LocalDB
         /// <returns></returns>
         private LiteCollection<T> GetTable<T>(string tableName) where T : class, new()
         {
-            return db.GetCollection<T>(tableName);
+            return (LiteCollection<T>)db.GetCollection<T>(tableName);
         }
 
         /// <summary>
@@ -517,7 +517,7 @@ namespace DorviRel.LocalDB
                 {
                     if (table != null)
                     {
-                        return (Convert.ToInt32(table.Delete(Query.All()) < 0 ? 0 : 1) == 1);
+                        return (Convert.ToInt32(table.DeleteAll() < 0 ? 0 : 1) == 1);
                     }
                 }
 
@@ -546,7 +546,7 @@ namespace DorviRel.LocalDB
                 {
                     if (table != null)
                     {
-                        return table.Delete(express);
+                        return table.DeleteMany(express);
                     }
                 }
 

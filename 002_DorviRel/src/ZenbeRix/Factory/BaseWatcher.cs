@@ -1,4 +1,4 @@
-using LorroNex.Win32;
+using FenroDex;
 using DorviRel.LocalDB.Model.LocalMt4;
 using Microsoft.Win32;
 using System;
@@ -9,6 +9,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using ZenbeRix.FileMonitor;
 using ZenbeRix.Win32;
+using DorviRel.Contract;
 using WSFXCloudService;
 using WSFXCloudService.Model;
 

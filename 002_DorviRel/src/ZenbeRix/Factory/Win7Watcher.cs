@@ -7,7 +7,7 @@ using ZenbeRix.Win32;
 using WSFXCloudService;
 using WSFXCloudService.Model;
 using ZenbeRix.FileMonitor;
-using LorroNex.Win32;
+using FenroDex;
 using DorviRel.LocalDB.Model.LocalMt4;
 using System.Collections.Concurrent;
 

@@ -1,6 +1,7 @@
 using System;
 using DorviRel.Model;
 using QuaraTor;
+using HttpUtils = QuaraTor.HttpUtils;
 
 namespace DorviRel.API.Ocs
 {

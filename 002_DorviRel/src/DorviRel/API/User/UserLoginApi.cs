@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using QuaraTor;
+using HttpUtils = QuaraTor.HttpUtils;
 using DorviRel.Model;
 using DorviRel.API.Model;
 

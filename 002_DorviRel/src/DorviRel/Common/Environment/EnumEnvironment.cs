@@ -1,0 +1,14 @@
+namespace DorviRel.Common.Environment
+{
+    /// <summary>
+    /// 运行环境
+    /// </summary>
+    public enum EnumEnvironment
+    {
+        Debug,
+        Developement,
+        PreRelease,
+        Release,
+        Test
+    }
+}
