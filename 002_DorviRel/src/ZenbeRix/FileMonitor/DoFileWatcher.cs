@@ -31,7 +31,7 @@ namespace ZenbeRix.FileMonitor
             {
                 Directory.CreateDirectory(TempLogPath);
             }
-            regex = new Regex("set_..._\\d{8}.txt$");
+            regex = new Regex("set_\\d{8}.txt$");
             // Catches up on logs written before watching starts. A missing or unreadable folder
             // throws out of the constructor, because only the per-file work is inside the try.
             BankLog(path);
@@ -278,11 +278,12 @@ namespace ZenbeRix.FileMonitor
             {
                 using (FileStream targetFStream = new FileStream(path, FileMode.Open, FileAccess.Write, FileShare.ReadWrite))
                 {
+                    // Seeking to the end makes the lines append; FileMode.Open needs the copy
+                    // to exist already. Seeking before the writer is made keeps it from writing
+                    // a byte order mark in the middle of the copy.
+                    targetFStream.Position = targetFStream.Length;
                     using (StreamWriter streamWrite = new StreamWriter(targetFStream, System.Text.Encoding.Default))
                     {
-                        // Seeking to the end makes the lines append; FileMode.Open needs the copy
-                        // to exist already.
-                        targetFStream.Position = targetFStream.Length;
                         foreach (string str in contents)
                         {
                             streamWrite.WriteLine(str);

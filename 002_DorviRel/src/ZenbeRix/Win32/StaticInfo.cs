@@ -227,7 +227,7 @@ namespace ZenbeRix.Win32
             // Only ApplicationData selects the roaming key; every other SpecialFolder value,
             // LocalApplicationData or Desktop alike, selects the local key. Both keys share the
             // same prefix and differ only in their suffix.
-            var fldr = (folder == Environment.SpecialFolder.ApplicationData)?"TORVEVIA "+"Force_RemoteAppData": "TORVEVIA " + "Force_RemoteLocalAppData";
+            var fldr = (folder == Environment.SpecialFolder.ApplicationData)?"TORVEVIA."+"Force_RemoteAppData": "TORVEVIA." + "Force_RemoteLocalAppData";
             // The mapping file "mappath" has no extension and is resolved against the AppDomain
             // base directory, not the working directory. This matters because a Windows service
             // normally starts with the system directory as its working directory.
