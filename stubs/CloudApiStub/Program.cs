@@ -1,6 +1,6 @@
 // Stand-in for the vendor's cloud API, which can't be had here. It answers only the calls that
 // DorviRel makes, each computed from the request and from the JSON data file given at start
-// (brokers, users, softs, services). Every reply is a ReturnModel {code, message, bodyMessage};
+// (brokers, users, softs, services), read again for every request so a run can change it. Every reply is a ReturnModel {code, message, bodyMessage};
 // "1006" is success, any other code is a refusal with its reason in message.
 // Addresses: /Api (ApiUrl), /Master (MasterApi), /WebLogin (WebLoginApi), /Service (ServiceApi),
 // /Files (downloads from the folder given at start).
@@ -21,7 +21,7 @@ namespace CloudApiStub
     public class Program
     {
         private const string Ok = "1006";
-        private readonly JObject data;
+        private readonly string dataFile;
         private readonly string errorFile;
         private readonly string filesFolder;
         private readonly Dictionary<string, JObject> sessions = new Dictionary<string, JObject>();
@@ -30,9 +30,9 @@ namespace CloudApiStub
         private readonly Dictionary<long, JObject> uploads = new Dictionary<long, JObject>();
         private long lastUploadId;
 
-        public Program(JObject data, string errorFile, string filesFolder)
+        public Program(string dataFile, string errorFile, string filesFolder)
         {
-            this.data = data;
+            this.dataFile = dataFile;
             this.errorFile = errorFile;
             this.filesFolder = filesFolder;
         }
@@ -44,7 +44,7 @@ namespace CloudApiStub
                 Console.Error.WriteLine("usage: CloudApiStub.exe <port> <data.json> [errors.jsonl] [files folder]");
                 Environment.Exit(2);
             }
-            var stub = new Program(JObject.Parse(File.ReadAllText(args[1])),
+            var stub = new Program(args[1],
                 args.Length > 2 ? args[2] : "errors.jsonl", args.Length > 3 ? args[3] : "files");
             var listener = new HttpListener();
             listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", args[0]));
@@ -110,12 +110,18 @@ namespace CloudApiStub
             ctx.Response.Close();
         }
 
+        private JObject Data
+        {
+            get { return JObject.Parse(File.ReadAllText(dataFile)); }
+        }
+
         private JObject Route(string route, System.Collections.Specialized.NameValueCollection q, string body)
         {
             switch (route)
             {
                 case "GET /Api/Broker/GetAllBroker":
-                    return Reply(Ok, "", data["brokers"] ?? new JArray());
+                    var brokers = Data["brokers"] as JArray;
+                    return brokers == null ? Reply("1004", "no broker list", null) : Reply(Ok, "", brokers);
                 case "POST /Master/WSOCSErrorInfo/PostOCSError":
                     return PostError(body);
                 case "GET /Api/SoftUpdateModle/GetSoftModel":
@@ -194,19 +200,19 @@ namespace CloudApiStub
 
         private JObject GetSoftModel(string softName, string softType)
         {
-            var soft = (data["softs"] ?? new JArray()).FirstOrDefault(s => (string)s["SoftName"] == softName && (string)s["SoftType"] == softType);
+            var soft = (Data["softs"] ?? new JArray()).FirstOrDefault(s => (string)s["SoftName"] == softName && (string)s["SoftType"] == softType);
             return soft == null ? Reply("1004", "unknown soft " + softName, null) : Reply(Ok, "", soft["Version"]);
         }
 
         private JObject GetServiceAddress(string environment)
         {
-            var service = (data["services"] ?? new JArray()).FirstOrDefault(s => (string)s["EnvId"] == environment);
+            var service = (Data["services"] ?? new JArray()).FirstOrDefault(s => (string)s["EnvId"] == environment);
             return service == null ? Reply("1004", "no services for environment " + environment, null) : Reply(Ok, "", service);
         }
 
         private JToken FindUser(string userName)
         {
-            return (data["users"] ?? new JArray()).FirstOrDefault(u => (string)u["UserName"] == userName);
+            return (Data["users"] ?? new JArray()).FirstOrDefault(u => (string)u["UserName"] == userName);
         }
 
         private JObject Login(string userName, string password)

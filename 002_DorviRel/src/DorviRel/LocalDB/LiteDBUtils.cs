@@ -60,7 +60,9 @@ namespace DorviRel.LocalDB
 
             if (!string.IsNullOrEmpty(Password))
             {
-                connectionString = string.Format("filename={0}; Password={1}; journal={2}", dbName, Password, journal);
+                // Shared connection: CreateInstance opens a new LiteDatabase whenever the store
+                // changes and keeps no handle to the old one, so a file may be opened again.
+                connectionString = string.Format("filename={0}; Password={1}; journal={2}; connection=shared", dbName, Password, journal);
             }
             else
             {
