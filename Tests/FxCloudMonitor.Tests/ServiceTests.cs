@@ -108,6 +108,22 @@ namespace FxCloudMonitor.Tests
             }
         }
 
+        [Fact]
+        public void Catch_up_appends_only_the_lines_the_copy_lacks()
+        {
+            string log = Logs(Path.Combine(cloud.Root, "delta", "logs"), "A");
+            Directory.CreateDirectory(Path.GetDirectoryName(Copy("Delta")));
+            File.WriteAllLines(Copy("Delta"), new[] { "A", "B" });
+            File.WriteAllLines(log, new[] { "A", "B", "C", "D" });
+            new ZenbeRix.FileMonitor.DoFileWatcher("Delta", Path.GetDirectoryName(log));
+            Assert.Equal(new[] { "A", "B", "C", "D" }, File.ReadAllLines(Copy("Delta")));
+
+            // A source no longer than the copy adds nothing.
+            File.WriteAllLines(log, new[] { "A", "E" });
+            new ZenbeRix.FileMonitor.DoFileWatcher("Delta", Path.GetDirectoryName(log));
+            Assert.Equal(new[] { "A", "B", "C", "D" }, File.ReadAllLines(Copy("Delta")));
+        }
+
         private class Host : CloudService
         {
             public void Command(int command) { OnCustomCommand(command); }
