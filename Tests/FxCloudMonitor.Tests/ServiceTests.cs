@@ -73,21 +73,21 @@ namespace FxCloudMonitor.Tests
         public void Start_copies_todays_logs_and_mirrors_new_lines_until_stopped()
         {
             string[] logs = Terminals("start");
-            bool failed = false;
+            using (var service = new Host())
+            {
+                service.Starting();
 
-            FXCloudFileMonitor.CreateInstance().Start(() => failed = true);
+                Assert.True(CloudStub.WaitFor(() => Holds(Copy("Alpha Markets"), "a1") && Holds(Copy("Beta Trading"), "b1") && Holds(Copy("Gamma start"), "g1")));
+                File.AppendAllText(logs[0], "a2" + Environment.NewLine);
+                File.AppendAllText(logs[1], "b2" + Environment.NewLine);
+                Assert.True(CloudStub.WaitFor(() => Holds(Copy("Alpha Markets"), "a2") && Holds(Copy("Beta Trading"), "b2")));
+                Assert.Equal(new[] { "a1", "a2" }, File.ReadAllLines(Copy("Alpha Markets")));
 
-            Assert.True(CloudStub.WaitFor(() => Holds(Copy("Alpha Markets"), "a1") && Holds(Copy("Beta Trading"), "b1") && Holds(Copy("Gamma start"), "g1")));
-            File.AppendAllText(logs[0], "a2" + Environment.NewLine);
-            File.AppendAllText(logs[1], "b2" + Environment.NewLine);
-            Assert.True(CloudStub.WaitFor(() => Holds(Copy("Alpha Markets"), "a2") && Holds(Copy("Beta Trading"), "b2")));
-            Assert.Equal(new[] { "a1", "a2" }, File.ReadAllLines(Copy("Alpha Markets")));
-
-            FXCloudFileMonitor.CreateInstance().Dispose();
-            File.AppendAllText(logs[0], "a3" + Environment.NewLine);
-            Thread.Sleep(1500);
-            Assert.False(Holds(Copy("Alpha Markets"), "a3"));
-            Assert.False(failed);
+                service.Stopping();
+                File.AppendAllText(logs[0], "a3" + Environment.NewLine);
+                Thread.Sleep(1500);
+                Assert.False(Holds(Copy("Alpha Markets"), "a3"));
+            }
         }
 
         [Fact]
@@ -126,6 +126,8 @@ namespace FxCloudMonitor.Tests
 
         private class Host : CloudService
         {
+            public void Starting() { OnStart(new string[0]); }
+            public void Stopping() { OnStop(); }
             public void Command(int command) { OnCustomCommand(command); }
         }
 
@@ -140,7 +142,7 @@ namespace FxCloudMonitor.Tests
                 Assert.True(CloudStub.WaitFor(() => Holds(Copy("Gamma restart"), "g1")));
                 File.AppendAllText(logs[2], "g2" + Environment.NewLine);
                 Assert.True(CloudStub.WaitFor(() => Holds(Copy("Gamma restart"), "g2")));
-                FXCloudFileMonitor.CreateInstance().Dispose();
+                host.Stopping();
             }
         }
 
