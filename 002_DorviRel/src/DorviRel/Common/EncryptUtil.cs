@@ -1,5 +1,4 @@
-using System.Security.Cryptography;
-using System.Text;
+using DorviRel.Common.Extension;
 
 namespace DorviRel.Common
 {
@@ -10,15 +9,7 @@ namespace DorviRel.Common
         /// </summary>
         public static string Md532(string str)
         {
-            using (MD5 md5 = MD5.Create())
-            {
-                StringBuilder sb = new StringBuilder();
-                foreach (byte b in md5.ComputeHash(Encoding.UTF8.GetBytes(str)))
-                {
-                    sb.Append(b.ToString("x2"));
-                }
-                return sb.ToString();
-            }
+            return str.ConvertToMD5().ToLower();
         }
     }
 }

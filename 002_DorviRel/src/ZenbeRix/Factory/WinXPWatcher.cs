@@ -1,17 +1,9 @@
 namespace ZenbeRix.Factory
 {
     /// <summary>
-    /// winXP类
+    /// winXP类: 与win7相同, 先注册表, 再程序目录
     /// </summary>
-    public class WinXPWatcher : BaseWatcher
+    public class WinXPWatcher : Win7Watcher
     {
-        /// <summary>
-        /// 初始化logs: 先注册表, 再程序目录
-        /// </summary>
-        public override void initLogs(string[] bNs)
-        {
-            SearchByRegedit(bNs);
-            SearchByApp();
-        }
     }
 }
