@@ -54,7 +54,7 @@ namespace FxCloudMonitor.Tests
             stub.BeginOutputReadLine();
             Assert.True(WaitFor(() =>
             {
-                try { new WebClient().DownloadString(Url + "/Api/Broker/GetAllBroker"); return true; }
+                try { new WebClient().DownloadString(Url + "/CalvaLiaServer/Broker/GetAllBroker"); return true; }
                 catch (WebException) { return false; }
             }), "the cloud API stand-in did not start");
         }

@@ -2,7 +2,8 @@
 // DorviRel makes, each computed from the request and from the JSON data file given at start
 // (brokers, users, softs, services), read again for every request so a run can change it. Every reply is a ReturnModel {code, message, bodyMessage};
 // "1006" is success, any other code is a refusal with its reason in message.
-// Addresses: /Api (ApiUrl), /Master (MasterApi), /WebLogin (WebLoginApi), /Service (ServiceApi),
+// Addresses: /CalvaLiaServer (ApiUrl, FileApi and WebLoginApi, as ReCreate sets them),
+// /Master (MasterApi), /Service (ServiceApi),
 // /Files (downloads from the folder given at start).
 // Start: mono CloudApiStub.exe <port> <data.json> [errors.jsonl] [files folder]
 using System;
@@ -119,33 +120,33 @@ namespace CloudApiStub
         {
             switch (route)
             {
-                case "GET /Api/Broker/GetAllBroker":
+                case "GET /CalvaLiaServer/Broker/GetAllBroker":
                     var brokers = Data["brokers"] as JArray;
                     return brokers == null ? Reply("1004", "no broker list", null) : Reply(Ok, "", brokers);
                 case "POST /Master/WSOCSErrorInfo/PostOCSError":
                     return PostError(body);
-                case "GET /Api/SoftUpdateModle/GetSoftModel":
+                case "GET /CalvaLiaServer/SoftUpdateModle/GetSoftModel":
                     return GetSoftModel(q["SoftName"], q["SoftType"]);
                 case "GET /Service/ServiceWareInfo/GetInNetOrOutNetSerViceAddress":
                     return GetServiceAddress(q["Environment"]);
-                case "POST /Api/ServiceWareInfo/GetInNetUserInfo":
+                case "POST /CalvaLiaServer/ServiceWareInfo/GetInNetUserInfo":
                     var form = HttpUtility.ParseQueryString(body);
                     return Login(form["username"], form["userpwd"]);
-                case "POST /WebLogin/Account/ValidateUserPassword":
+                case "POST /CalvaLiaServer/Account/ValidateUserPassword":
                     var login = JObject.Parse(body);
                     return Login((string)login["loginName"], (string)login["password"]);
-                case "GET /Api/UserInfo/GetAccount":
+                case "GET /CalvaLiaServer/UserInfo/GetAccount":
                     return WithUser(q["userKey"], user => Reply(Ok, "", Account(user)));
-                case "GET /Api/UserInfo/GetLookOverCount":
+                case "GET /CalvaLiaServer/UserInfo/GetLookOverCount":
                     return WithUser(q["userKey"], user => Reply(Ok, "", user["LookOverCount"] ?? 0));
-                case "GET /Api/UserInfo/GetOssToken":
+                case "GET /CalvaLiaServer/UserInfo/GetOssToken":
                     return WithUser(q["userKey"], user =>
                     {
                         if (!ossTokens.ContainsKey(q["userKey"]))
                             ossTokens[q["userKey"]] = Guid.NewGuid().ToString("N");
                         return Reply(Ok, "", new JObject { ["userKey"] = q["userKey"], ["token"] = ossTokens[q["userKey"]] });
                     });
-                case "GET /Api/UrlRedirect/Redirect":
+                case "GET /CalvaLiaServer/UrlRedirect/Redirect":
                     return WithUser(q["userKey"], user => string.IsNullOrEmpty(q["url"])
                         ? Reply("1002", "url is empty", null)
                         : Reply(Ok, "", q["url"] + (q["url"].Contains("?") ? "&" : "?") + "userKey=" + Uri.EscapeDataString(q["userKey"])));
@@ -154,7 +155,7 @@ namespace CloudApiStub
                     qrCodes[qrKey] = new JObject { ["request"] = JObject.Parse(body), ["state"] = "waiting" };
                     return Reply(Ok, "", qrKey);
                 case "GET /Master/QRCode/GetLoginQRCodeStatus":
-                case "GET /WebLogin/QRCode/GetLoginQRCodeStatus2":
+                case "GET /CalvaLiaServer/QRCode/GetLoginQRCodeStatus2":
                     return QRCodeStatus(q["key"]);
                 case "POST /Master/QRCode/Confirm":
                     // The phone's side of QR sign-in: confirms a key for a user of the data file.
@@ -165,7 +166,7 @@ namespace CloudApiStub
                     qrCodes[q["key"]]["state"] = "confirmed";
                     qrCodes[q["key"]]["username"] = q["username"];
                     return Reply(Ok, "", q["key"]);
-                case "POST /Api/UploadFile/FileUpload":
+                case "POST /CalvaLiaServer/UploadFile/FileUpload":
                     return WithUser(q["key"], user =>
                     {
                         var upload = JObject.Parse(body);
@@ -176,11 +177,11 @@ namespace CloudApiStub
                         uploads[lastUploadId] = upload;
                         return Reply(Ok, "", lastUploadId);
                     });
-                case "GET /Api/UploadFile/Cancel":
+                case "GET /CalvaLiaServer/UploadFile/Cancel":
                     return WithUpload(q, upload => { upload["State"] = "cancelled"; return Reply(Ok, "cancelled", upload["id"]); });
-                case "GET /Api/UploadFile/Resolve":
+                case "GET /CalvaLiaServer/UploadFile/Resolve":
                     return WithUpload(q, upload => { upload["State"] = "resolved"; return Reply(Ok, "resolved", upload["id"]); });
-                case "GET /Api/UploadFile/CheckUploadSuccess":
+                case "GET /CalvaLiaServer/UploadFile/CheckUploadSuccess":
                     return WithUpload(q, upload => Reply(Ok, "", UploadMessage(upload)));
             }
             return null;
