@@ -22,7 +22,7 @@ namespace FxCloudMonitorSetup
             // service is stopped, and only then is the service installed or restarted. That way
             // the start always runs the copied file.
             Disponse(oldService, Path.Combine(AppDomain.CurrentDomain.BaseDirectory , oldfile));//卸载
-            CheckVersion(serviceName, Path.Combine(AppDomain.CurrentDomain.BaseDirectory , fileName), Path.Combine(AppDomain.CurrentDomain.BaseDirectory , @"Source", fileName));//检查版本
+            CheckVersion(serviceName, Path.Combine(AppDomain.CurrentDomain.BaseDirectory , servicePath, fileName), Path.Combine(AppDomain.CurrentDomain.BaseDirectory , @"Source", fileName));//检查版本
             Start(serviceName,fileName,servicePath);//启动
         }
     
@@ -44,7 +44,7 @@ namespace FxCloudMonitorSetup
                     AssemblyInstaller Installer = new AssemblyInstaller()
                     {
                         UseNewContext = true,
-                        Path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName),
+                        Path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, servicePath, fileName),
                     };
                     Installer.Install(states);
                     Installer.Commit(states);
@@ -91,7 +91,7 @@ namespace FxCloudMonitorSetup
                         AssemblyInstaller Installer = new AssemblyInstaller()
                         {
                             UseNewContext = true,
-                            Path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName),
+                            Path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, servicePath, fileName),
                         };
                         Installer.Install(states);
                         Installer.Commit(states);
@@ -104,6 +104,11 @@ namespace FxCloudMonitorSetup
                 catch
                 {
                 }
+            }
+            finally
+            {
+                // Every path, an install or an error among them, lets the controller's handle go.
+                service.Dispose();
             }
         }
 
@@ -165,6 +170,7 @@ namespace FxCloudMonitorSetup
                         service.Stop();
                         service.WaitForStatus(ServiceControllerStatus.Stopped);
                     }
+                    service.Dispose();
                 }
             }
             catch (Exception ex)

@@ -18,12 +18,13 @@ namespace FxCloudMonitor.Tests
         private static readonly string Older = Path.Combine(Bin, "DorviRel.dll");
         private static readonly string Newer = Path.Combine(Bin, "Newtonsoft.Json.dll");
 
-        private static string Folder(string installed, string update)
+        private static string Folder(string installed, string update, string servicePath = ".")
         {
             string folder = Path.Combine(Path.GetTempPath(), "fxcm-setup-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(folder, "Source"));
+            Directory.CreateDirectory(Path.Combine(folder, servicePath));
             File.Copy(Path.Combine(Bin, "FxCloudMonitorSetup.exe"), Path.Combine(folder, "FxCloudMonitorSetup.exe"));
-            File.Copy(installed, Path.Combine(folder, "ZenbeRix.exe"));
+            File.Copy(installed, Path.Combine(folder, servicePath, "ZenbeRix.exe"));
             if (update != null)
                 File.Copy(update, Path.Combine(folder, "Source", "ZenbeRix.exe"));
             return folder;
@@ -47,9 +48,9 @@ namespace FxCloudMonitor.Tests
             }
         }
 
-        private static bool Installed(string folder, string file)
+        private static bool Installed(string folder, string file, string servicePath = ".")
         {
-            return File.ReadAllBytes(Path.Combine(folder, "ZenbeRix.exe")).SequenceEqual(File.ReadAllBytes(file));
+            return File.ReadAllBytes(Path.Combine(folder, servicePath, "ZenbeRix.exe")).SequenceEqual(File.ReadAllBytes(file));
         }
 
         [Fact]
@@ -59,6 +60,11 @@ namespace FxCloudMonitor.Tests
             string output = Run(folder, B64("ZenbeRix"), B64("ZenbeRix.exe"), B64("."), "1");
             Assert.True(Installed(folder, Newer));
             Assert.Contains("not implemented", output);
+
+            // The third argument is the service's folder relative to the setup.
+            folder = Folder(Older, Newer, "service");
+            Run(folder, B64("ZenbeRix"), B64("ZenbeRix.exe"), B64("service"), "1");
+            Assert.True(Installed(folder, Newer, "service"));
         }
 
         [Fact]
