@@ -49,6 +49,38 @@ namespace FxCloudMonitor.Tests
             Assert.Equal(0, db.Count<LocalMt4Model>());
         }
 
+        public class Counted { public int Id { get; set; } public string Name { get; set; } }
+        public class Keyed { public Guid Id { get; set; } public string Name { get; set; } }
+
+        [Fact]
+        public void Update_by_id_selector_writes_the_models_own_record()
+        {
+            var db = LiteDbUtils.CreateInstance(Path.Combine(cloud.Root, "selector.db"));
+            db.BatchInsert(new[] { Terminal("1", "One"), Terminal("2", "Two") });
+            Assert.True(db.Update(m => m.Id, Terminal("2", "Deux")));
+            Assert.Equal(new[] { "One", "Deux" }, db.QueryModels<LocalMt4Model>().OrderBy(m => m.Id).Select(m => m.Mt4Name));
+
+            db.BatchInsert(new[] { new Counted { Id = 1, Name = "One" }, new Counted { Id = 2, Name = "Two" } });
+            Assert.True(db.Update(m => m.Id, new Counted { Id = 2, Name = "Deux" }));
+            Assert.Equal(new[] { "One", "Deux" }, db.QueryModels<Counted>().OrderBy(m => m.Id).Select(m => m.Name));
+
+            Guid first = Guid.NewGuid(), second = Guid.NewGuid();
+            db.BatchInsert(new[] { new Keyed { Id = first, Name = "One" }, new Keyed { Id = second, Name = "Two" } });
+            Assert.True(db.Update(m => m.Id, new Keyed { Id = second, Name = "Deux" }));
+            Assert.Equal("One", db.QueryModel<Keyed>(m => m.Id == first).Name);
+            Assert.Equal("Deux", db.QueryModel<Keyed>(m => m.Id == second).Name);
+        }
+
+        [Fact]
+        public void Failed_inserts_reach_the_caller()
+        {
+            var db = LiteDbUtils.CreateInstance(Path.Combine(cloud.Root, "failed.db"));
+            db.Insert(Terminal("1", "One"));
+            Assert.ThrowsAny<LiteException>(() => db.Insert(Terminal("1", "Again")));
+            Assert.ThrowsAny<LiteException>(() => db.BatchInsert(new[] { Terminal("2", "Two"), Terminal("1", "Again") }));
+            Assert.Equal("One", db.QueryModel<LocalMt4Model>(m => m.Id == "1").Mt4Name);
+        }
+
         [Fact]
         public void Repositories_upsert_find_and_delete_in_the_default_store()
         {

@@ -26,30 +26,31 @@ namespace DorviRel.LocalDB
         /// <returns></returns>
         public static LiteDbUtils CreateInstance(string dbName = null)
         {
-            // 默认的userlocal.db
-            if (dbName == null)
+            // 加锁: the name check, the new instance and the saved name go together, so every
+            // caller gets the store it asked for
+            lock (lockHelper)
             {
-                // 单例没有实例化 || 单例内保存的数据库名称和参数传入的名称不一致就重新创建
-                if (_instance == null ||
-                     dbName != _dbName)
+                // 默认的userlocal.db
+                if (dbName == null)
                 {
-                    string def = Path.Combine(LocalSavePathManager.GetDefaultDirectory(), "userlocal.db");
-                    // 加锁
-                    lock (lockHelper)
+                    // 单例没有实例化 || 单例内保存的数据库名称和参数传入的名称不一致就重新创建
+                    if (_instance == null ||
+                         dbName != _dbName)
+                    {
+                        string def = Path.Combine(LocalSavePathManager.GetDefaultDirectory(), "userlocal.db");
                         _instance = new LiteDbUtils(def, "<db-password>", false);
+                    }
                 }
-            }
 
-            else if (_dbName != dbName)
-            {
-                // 加锁
-                lock (lockHelper)
+                else if (_dbName != dbName)
+                {
                     _instance = new LiteDbUtils(dbName, "<db-password>", false);
+                }
+
+                _dbName = dbName;
+
+                return _instance;
             }
-
-            _dbName = dbName;
-
-            return _instance;
         }
 
         #endregion
@@ -116,6 +117,8 @@ namespace DorviRel.LocalDB
             }
             catch
             {
+                // The caller must learn that the model was not saved.
+                throw;
             }
         }
 
@@ -142,7 +145,8 @@ namespace DorviRel.LocalDB
             }
             catch
             {
-
+                // The caller must learn that the models were not all saved.
+                throw;
             }
         }
 
@@ -343,7 +347,7 @@ namespace DorviRel.LocalDB
                 {
                     if (table != null)
                     {
-                        int id = (int)table.FindAll().Select(funcId).FirstOrDefault();
+                        int id = funcId(model);
 
                         return table.Update(id, model);
 
@@ -372,7 +376,7 @@ namespace DorviRel.LocalDB
                 {
                     if (table != null)
                     {
-                        Guid id = (Guid)table.FindAll().Select(funcId).FirstOrDefault();
+                        Guid id = funcId(model);
 
                         return table.Update(id, model);
 
@@ -490,7 +494,7 @@ namespace DorviRel.LocalDB
                 {
                     if (table != null)
                     {
-                        string id = (string)table.FindAll().Select(funcId).FirstOrDefault();
+                        string id = funcId(model);
 
                         return table.Update(id, model);
 

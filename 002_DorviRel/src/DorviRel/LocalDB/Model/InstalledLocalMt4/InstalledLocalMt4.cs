@@ -94,9 +94,8 @@ namespace DorviRel.LocalDB.Model.InstalledLocalMt4
         {
             lock (this)
             {
-                // Queries the default store, not savePath, so it may not see records written by
-                // Insert; matching is by substring.
-                return LiteDbUtils.CreateInstance().QueryModel<InstalledMt4Model>(q => q.MT4Name.Contains(mt4Name)) == null ? false : true;
+                // Queries the same store as Insert; matching is by substring.
+                return LiteDbUtils.CreateInstance(savePath).QueryModel<InstalledMt4Model>(q => q.MT4Name.Contains(mt4Name)) == null ? false : true;
             }
         }
 

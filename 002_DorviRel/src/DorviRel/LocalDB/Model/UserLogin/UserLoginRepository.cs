@@ -57,7 +57,7 @@ namespace DorviRel.LocalDB.Model.UserLogin
                     }
                     else
                     {
-                        LiteDbUtils.CreateInstance(this.savePath).Update<UserLoginModel>(model.Id, model);
+                        LiteDbUtils.CreateInstance(this.savePath).Update<UserLoginModel>(data.Id, model);
                     }
                 }
             }
