@@ -59,6 +59,25 @@ namespace FxCloudMonitor.Tests
             Assert.Contains("Alpha Markets Ltd|Alpha Markets", ((JArray)rm.bodyMessage).Select(b => (string)b["brokerFullName"]));
         }
 
+        private class Helper : QuaraTor.QuaraTorFactory<ReturnModel>
+        {
+            public Helper(string url) : base(url) { }
+        }
+
+        [Fact]
+        public void Failed_requests_are_reported_and_still_answer_callbacks()
+        {
+            var closed = new Helper("http://127.0.0.1:1");
+            Assert.Throws<QuaraTor.QuaraTorException>(() => closed.SyncHttpGet("Broker/GetAllBroker", null));
+            Assert.Throws<QuaraTor.QuaraTorException>(() => closed.SyncHttpPost("Broker/GetAllBroker", new ReturnModel(), null));
+            Assert.Null(CloudStub.Call(cb => closed.SyncHttpGet("Broker/GetAllBroker", null, cb)).code);
+            Assert.Null(CloudStub.Call(cb => closed.ASyncHttpDelete("Broker/GetAllBroker", new ReturnModel(), cb)).code);
+
+            // A reply that is not JSON.
+            File.WriteAllText(Path.Combine(cloud.FilesFolder, "plain.txt"), "plain text");
+            Assert.Null(CloudStub.Call(cb => new Helper(CloudStub.Url + "/Files").ASyncHttpGet("plain.txt", null, cb)).code);
+        }
+
         [Fact]
         public void Version_check_sync_and_async()
         {

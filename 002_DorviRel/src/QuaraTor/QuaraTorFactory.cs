@@ -72,8 +72,9 @@ namespace QuaraTor
 
         /// <summary>
         /// Supplies the shared client for every request method, rebuilding the handler and client
-        /// only when they are null, then resetting the default headers on each call. Header
-        /// failures are swallowed, so a request can go out without them.
+        /// only when they are null, then adding the default headers it still lacks. Once set they
+        /// are not changed again, so a request still being sent on another thread never sees them
+        /// change. Header failures are swallowed, so a request can go out without them.
         /// </summary>
         private HttpClient GetOrCreateHttpClient(bool KeepAlive = false)
         {
@@ -106,9 +107,9 @@ namespace QuaraTor
                 //並在此調整Header屬性
 
                 //Default
-                if (!_httpClient.DefaultRequestHeaders.Contains("UserAgent"))
+                if (!_httpClient.DefaultRequestHeaders.Contains("User-Agent"))
                 {
-                    _httpClient.DefaultRequestHeaders.TryAddWithoutValidation("UserAgent", "QuaraTor");
+                    _httpClient.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", "QuaraTor");
                 }
 
                 //Custom
@@ -128,11 +129,10 @@ namespace QuaraTor
                     _httpClient.DefaultRequestHeaders.Connection.Add("Keep-Alive");
                 }
                 //指定 TimeOut
-                if (_httpClient.DefaultRequestHeaders.Contains("TimeOut"))
+                if (!_httpClient.DefaultRequestHeaders.Contains("TimeOut"))
                 {
-                    _httpClient.DefaultRequestHeaders.Remove("TimeOut");
+                    _httpClient.DefaultRequestHeaders.TryAddWithoutValidation("TimeOut", RequesTimeOut.ToString());
                 }
-                _httpClient.DefaultRequestHeaders.TryAddWithoutValidation("TimeOut", RequesTimeOut.ToString());
             }
             catch { }
             return _httpClient;
@@ -245,7 +245,8 @@ namespace QuaraTor
                         if (sr != null)
                         {
                             var entity = JsonConvert.DeserializeObject<ResponseEntity>(sr.Result);
-                            // A null CallBack throws here, and the catch below swallows it.
+                            // A null CallBack throws here; the catch below then has no callback
+                            // to answer.
                             CallBack.Invoke(entity);
                         }
                         else
@@ -262,7 +263,7 @@ namespace QuaraTor
             }
             catch (Exception ex)
             {
-
+                RequestFailt(Method, ex.Message, CallBack);
             }
             finally
             {
@@ -310,7 +311,7 @@ namespace QuaraTor
                                             CallBack.Invoke(new ResponseEntity());
                                         }
                                     }
-                                });
+                                }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                             }
                             else
                             {
@@ -346,6 +347,7 @@ namespace QuaraTor
             {
                 _httpClient = GetOrCreateHttpClient(KeepAlive);
                 ResponseEntity entity = new ResponseEntity();
+                Exception error = null;
                 Task.Factory.StartNew(() =>
                 {
                     Task<HttpResponseMessage> t = null;
@@ -367,19 +369,20 @@ namespace QuaraTor
                     }
                     catch (Exception ex)
                     {
-
+                        error = ex;
                     }
                     finally
                     {
                         if (t != null) t.Dispose();
                     }
                 }).Wait();
+                // A failed request is not answered with an empty entity.
+                if (error != null) throw new QuaraTorException(error.GetBaseException().Message, error);
                 return entity;
             }
             catch (Exception ex)
             {
-                // Only an error from GetOrCreateHttpClient or the outer Wait reaches here, wrapped
-                // with its message only, without the inner exception.
+                // Errors reach here wrapped with their message only, without the inner exception.
                 throw new QuaraTorException(ex.Message);
             }
         }
@@ -393,6 +396,7 @@ namespace QuaraTor
         {
             _httpClient = GetOrCreateHttpClient(KeepAlive);
             ResponseEntity entity = new ResponseEntity();
+            Exception error = null;
             Task.Factory.StartNew(() =>
             {
                 Task<HttpResponseMessage> t = null;
@@ -424,13 +428,15 @@ namespace QuaraTor
                 }
                 catch (Exception ex)
                 {
-
+                    error = ex;
                 }
                 finally
                 {
                     if (t != null) t.Dispose();
                 }
             }).Wait();
+            // A failed request is not answered with an empty entity.
+            if (error != null) throw new QuaraTorException(error.GetBaseException().Message, error);
             return entity;
         }
 
@@ -445,6 +451,7 @@ namespace QuaraTor
             {
                 _httpClient = GetOrCreateHttpClient(KeepAlive);
                 ResponseEntity entity = new ResponseEntity();
+                Exception error = null;
 
                 Task.Factory.StartNew(() =>
                 {
@@ -478,13 +485,15 @@ namespace QuaraTor
                     }
                     catch (Exception ex)
                     {
-                        entity = new ResponseEntity();
+                        error = ex;
                     }
                     finally
                     {
                         if (t != null) t.Dispose();
                     }
                 }).Wait();
+                // A failed request is not answered with an empty entity.
+                if (error != null) throw new QuaraTorException(error.GetBaseException().Message, error);
                 return entity;
             }
             catch (Exception ex)
@@ -525,7 +534,7 @@ namespace QuaraTor
                                         CallBack.Invoke(new ResponseEntity());
                                     }
                                 }
-                            });
+                            }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                         }
                         else
                         {
@@ -577,7 +586,7 @@ namespace QuaraTor
                                         CallBack.Invoke(new ResponseEntity());
                                     }
                                 }
-                            });
+                            }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                         }
                         else
                         {
@@ -628,7 +637,7 @@ namespace QuaraTor
                                         CallBack.Invoke(new ResponseEntity());
                                     }
                                 }
-                            });
+                            }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                         }
                         else
                         {
@@ -681,7 +690,7 @@ namespace QuaraTor
                 }
                 catch (Exception ex)
                 {
-
+                    RequestFailt(Method, ex.Message, CallBack);
                 }
                 finally
                 {
@@ -731,7 +740,7 @@ namespace QuaraTor
                                             CallBack.Invoke(new ResponseEntity());
                                         }
                                     }
-                                });
+                                }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                             }
                             else
                             {
@@ -791,7 +800,7 @@ namespace QuaraTor
                                             CallBack.Invoke(new ResponseEntity());
                                         }
                                     }
-                                });
+                                }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                             }
                             else
                             {
@@ -854,7 +863,7 @@ namespace QuaraTor
                                             CallBack.Invoke(new ResponseEntity());
                                         }
                                     }
-                                });
+                                }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                             }
                             else
                             {
@@ -913,7 +922,7 @@ namespace QuaraTor
                                         CallBack.Invoke(new ResponseEntity());
                                     }
                                 }
-                            });
+                            }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                         }
                         else
                         {
@@ -966,7 +975,7 @@ namespace QuaraTor
                                         CallBack.Invoke(new ResponseEntity());
                                     }
                                 }
-                            });
+                            }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                         }
                         else
                         {
@@ -1021,7 +1030,7 @@ namespace QuaraTor
                                             CallBack.Invoke(new ResponseEntity());
                                         }
                                     }
-                                });
+                                }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                             }
                             else
                             {
@@ -1049,7 +1058,7 @@ namespace QuaraTor
         /// This overload bypasses the shared HttpClient, so none of the default headers or the gzip
         /// handler apply. It uses WebRequest with its own 30-second timeout and a body written
         /// directly. All errors, including non-2xx replies that GetResponse throws as WebException,
-        /// are swallowed, and CallBack is not called for them.
+        /// reach CallBack through RequestFailt.
         /// </summary>
         public void ASyncHttpDelete<TSendEntity>(string Method, TSendEntity content, Action<ResponseEntity> CallBack, bool KeepAlive = false)
         {
@@ -1063,7 +1072,7 @@ namespace QuaraTor
                     request.ContentType = "application/json";
 
                     // The request stream is opened even when content is null, so a DELETE with an
-                    // empty body is sent. The stream is never closed before GetResponse.
+                    // empty body is sent. The stream is closed before GetResponse.
                     Stream stream = request.GetRequestStream();
                     if (content != null)
                     {
@@ -1071,6 +1080,7 @@ namespace QuaraTor
                         byte[] jsonDataBytes = Encoding.UTF8.GetBytes(jsonStr);
                         stream.Write(jsonDataBytes, 0, jsonDataBytes.Length);
                     }
+                    stream.Close();
 
                     using (WebResponse response = request.GetResponse())
                     {
@@ -1087,7 +1097,10 @@ namespace QuaraTor
                         }
                     }
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    RequestFailt(Method, ex.Message, CallBack);
+                }
             });
         }
         #endregion

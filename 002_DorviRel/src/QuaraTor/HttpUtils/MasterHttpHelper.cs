@@ -26,9 +26,9 @@ namespace QuaraTor.HttpUtils
                     {
                         AppUrl = DorviRel.Common.Environment.EnvironmentFactory.CreateInstance().Create().MasterApi;
                     }
-                    // The null check sits outside the lock, so two racing callers can each build
-                    // an instance; the last one written wins.
-                    _instance = new MasterHttpHelper<ResponseEntity>(AppUrl);
+                    // Checked again inside the lock, so racing callers share one instance.
+                    if (_instance == null)
+                        _instance = new MasterHttpHelper<ResponseEntity>(AppUrl);
                 }
             }
             return _instance;

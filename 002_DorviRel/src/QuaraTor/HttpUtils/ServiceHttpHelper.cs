@@ -31,9 +31,9 @@ namespace QuaraTor.HttpUtils
                         // A null or empty AppUrl resolves to the environment's ServiceApi address.
                         AppUrl = DorviRel.Common.Environment.EnvironmentFactory.CreateInstance().Create().ServiceApi;
                     }
-                    // The lock has no second null check, so concurrent first calls may each
-                    // construct a helper.
-                    _instance = new ServiceHttpHelper<ResponseEntity>(AppUrl);
+                    // Checked again inside the lock, so concurrent first calls share one helper.
+                    if (_instance == null)
+                        _instance = new ServiceHttpHelper<ResponseEntity>(AppUrl);
                 }
             }
             return _instance;

@@ -14,14 +14,15 @@ namespace QuaraTor.HttpUtils
         public static SyncHttpHelper<ResponseEntity> GetInstance 
         {
             get {
-                // No recheck inside the lock, so racing callers may each create an instance.
+                // Checked again inside the lock, so racing callers share one instance.
                 if (_instance == null)
                 {
                     lock (lockHelper)
                     {
                         // Passes null, so whichever of GetInstance or CreateInstance runs first
                         // fixes the base address for this type.
-                        _instance = new SyncHttpHelper<ResponseEntity>(null);
+                        if (_instance == null)
+                            _instance = new SyncHttpHelper<ResponseEntity>(null);
                     }
                 }
                 return _instance;
@@ -42,7 +43,8 @@ namespace QuaraTor.HttpUtils
                 {
                     // A null AppUrl is passed straight to the base constructor, with no
                     // environment lookup.
-                    _instance = new SyncHttpHelper<ResponseEntity>(AppUrl);
+                    if (_instance == null)
+                        _instance = new SyncHttpHelper<ResponseEntity>(AppUrl);
                 }
             }
             return _instance;

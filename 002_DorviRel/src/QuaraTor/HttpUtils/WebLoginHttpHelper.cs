@@ -32,7 +32,9 @@ namespace QuaraTor.HttpUtils
                         // address.
                         AppUrl = DorviRel.Common.Environment.EnvironmentFactory.CreateInstance().Create().WebLoginApi;
                     }
-                    _instance = new WebLoginHttpHelper<ResponseEntity>(AppUrl);
+                    // Checked again inside the lock, so concurrent first calls share one helper.
+                    if (_instance == null)
+                        _instance = new WebLoginHttpHelper<ResponseEntity>(AppUrl);
                 }
             }
             return _instance;

@@ -113,9 +113,9 @@ namespace DorviRel.API.File
             // DownloadCompleted must not rely on it for this case.
             if (!string.IsNullOrEmpty(FilePath))
             {
-                // Only synchronous failures such as a malformed Uri are swallowed here, again with
-                // no callback; errors during the transfer arrive in DownloadDataCompleted's Error
-                // property.
+                // A path that is no absolute address reaches DownloadDataCompleted's Error
+                // property like any error during the transfer; only other synchronous failures
+                // are swallowed here, with no callback.
                 try
                 {
                     // A new WebClient per call, so concurrent downloads do not share handlers. The
@@ -131,7 +131,7 @@ namespace DorviRel.API.File
                     {
                         client.DownloadDataCompleted += (sender, e) => DownloadCompleted(e);
                     }
-                    client.DownloadDataAsync(new Uri(FilePath));
+                    client.DownloadDataAsync(new Uri(FilePath, UriKind.RelativeOrAbsolute));
                 }
                 catch {}
             }
