@@ -100,6 +100,8 @@ namespace DorviRel.Common.Extension
                 ZW = System.Text.Encoding.Default.GetBytes(CnStr);
                 if (ZW.Length == 2)
                 {
+                    // A code outside every range below adds no letter.
+                    CnChar = string.Empty;
                     int i1 = (short)(ZW[0]);
                     int k = (short)(ZW[1]);
                     i = i1 * 256 + k;
@@ -183,7 +185,7 @@ namespace DorviRel.Common.Extension
                     {
                         CnChar = "W";
                     }
-                    else if ((i >= 52980) && (i <= 53640))
+                    else if ((i >= 52980) && (i <= 53688))
                     {
                         CnChar = "X";
                     }
@@ -199,7 +201,8 @@ namespace DorviRel.Common.Extension
                 }
                 else
                 {
-                    break;
+                    // Any other character adds no letter; the ones after it still count.
+                    continue;
                 }
             }
             return STheOne;
