@@ -27,12 +27,16 @@ namespace ZenbeRix
         private static readonly object lockHelper = new object();
 
         /// <summary>
-        /// Never cleared, so every Start adds the broker names again and a restart passes
-        /// duplicates to initLogs.
+        /// Emptied at every Start, so a restart watches only the brokers of the latest list.
         /// </summary>
         private ConcurrentBag<string> listBrokers;
         private IWatcher iWatcher;
         private Action failStart;
+        /// <summary>
+        /// Set by Dispose and cleared by Start, so a broker reply that comes after a stop starts no
+        /// watcher.
+        /// </summary>
+        private bool stopped;
 
         private FXCloudFileMonitor()
         {
@@ -62,6 +66,8 @@ namespace ZenbeRix
             {
                 // Kept so the asynchronous broker callback can stop the service when it fails.
                 failStart = _failStart;
+                listBrokers = new ConcurrentBag<string>();
+                stopped = false;
 
                 var appPath = StaticInfo.CreateInstance().GetLocalAppPath();
                 if (string.IsNullOrEmpty(appPath))
@@ -128,14 +134,18 @@ namespace ZenbeRix
                         try
                         {
                             // The watcher needs the logs set up by initLogs before LoadOther and
-                            // startWatcher run.
-                            if (listBrokers?.Count > 0)
+                            // startWatcher run. Dispose waits for the lock, so it stops a watcher
+                            // started here.
+                            lock (lockHelper)
                             {
-                                iWatcher = WatcherFactory.CreateInstance().GetWatcher();
-                                iWatcher.initLogs(listBrokers.ToArray());
-                                iWatcher.LoadOther();
+                                if (listBrokers?.Count > 0 && !stopped)
+                                {
+                                    iWatcher = WatcherFactory.CreateInstance().GetWatcher();
+                                    iWatcher.initLogs(listBrokers.ToArray());
+                                    iWatcher.LoadOther();
 
-                                iWatcher.startWatcher();
+                                    iWatcher.startWatcher();
+                                }
                             }
                         }
                         catch (Exception ex)
@@ -161,7 +171,11 @@ namespace ZenbeRix
         {
             // Safe to call before any watcher exists, as happens when the broker load failed or
             // has not finished.
-            iWatcher?.Dispose();
+            lock (lockHelper)
+            {
+                stopped = true;
+                iWatcher?.Dispose();
+            }
         }
     }
 }

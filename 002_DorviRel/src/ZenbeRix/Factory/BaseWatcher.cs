@@ -158,10 +158,13 @@ namespace ZenbeRix.Factory
                                     // are kept, so later lookups never see a null path or name.
                                     if (null != reg && null != reg.GetValue(SystemStaticInfo.RegDisKey) && null != reg.GetValue(SystemStaticInfo.RegPathKey))
                                         regmods.Add(new RegModel() { KeyName = item, DisName = reg.GetValue(SystemStaticInfo.RegDisKey).ToString(), InstallPath = reg.GetValue(SystemStaticInfo.RegPathKey).ToString() });
+                                    reg?.Close();
                                 }
                             }
                         }
+                        uninstall.Close();
                     }
+                    regLocalMachine.Close();
                 }
             }
             catch (Exception ex)
