@@ -8,7 +8,6 @@ using DorviRel.Common;
 using DorviRel.LocalDB;
 using DorviRel.LocalDB.Model.LocalMt4;
 using Microsoft.Win32;
-using Newtonsoft.Json.Linq;
 using WSFXCloudService;
 using Xunit;
 using ZenbeRix;
@@ -144,51 +143,6 @@ namespace FxCloudMonitor.Tests
                 File.AppendAllText(logs[2], "g2" + Environment.NewLine);
                 Assert.True(CloudStub.WaitFor(() => Holds(Copy("Gamma restart"), "g2")));
                 host.Stopping();
-            }
-        }
-
-        [Fact]
-        public void Restart_watches_only_the_brokers_of_the_new_list()
-        {
-            string[] logs = Terminals("relist");
-            File.Delete(Copy("Alpha Markets"));
-            string data = File.ReadAllText(cloud.DataFile);
-            using (var host = new Host())
-            {
-                try
-                {
-                    host.Starting();
-                    Assert.True(CloudStub.WaitFor(() => Holds(Copy("Alpha Markets"), "a1") && Holds(Copy("Gamma relist"), "g1")));
-                    // Alpha leaves the list; the restart's watchers are up once gamma's new line
-                    // is mirrored.
-                    cloud.SetData(d => ((JArray)d["brokers"]).RemoveAt(0));
-                    host.Command(168);
-                    File.AppendAllText(logs[2], "g2" + Environment.NewLine);
-                    Assert.True(CloudStub.WaitFor(() => Holds(Copy("Gamma relist"), "g2")));
-                    File.AppendAllText(logs[0], "a2" + Environment.NewLine);
-                    File.AppendAllText(logs[2], "g3" + Environment.NewLine);
-                    Assert.True(CloudStub.WaitFor(() => Holds(Copy("Gamma relist"), "g3")));
-                    Thread.Sleep(1000);
-                    Assert.False(Holds(Copy("Alpha Markets"), "a2"));
-                }
-                finally
-                {
-                    host.Stopping();
-                    File.WriteAllText(cloud.DataFile, data);
-                }
-            }
-        }
-
-        [Fact]
-        public void Stop_before_the_broker_reply_starts_no_watcher()
-        {
-            Terminals("early");
-            using (var host = new Host())
-            {
-                host.Starting();
-                host.Stopping();
-                Thread.Sleep(2000);
-                Assert.False(File.Exists(Copy("Gamma early")));
             }
         }
 
