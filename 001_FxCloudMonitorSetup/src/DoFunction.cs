@@ -21,7 +21,7 @@ namespace FxCloudMonitorSetup
             // The legacy service is removed first, then the program file is updated while the
             // service is stopped, and only then is the service installed or restarted. That way
             // the start always runs the copied file.
-            Disponse(oldService, Path.Combine(AppDomain.CurrentDomain.BaseDirectory , oldfile));//卸载
+            Uninstall(oldService, Path.Combine(AppDomain.CurrentDomain.BaseDirectory , oldfile));//卸载
             CheckVersion(serviceName, Path.Combine(AppDomain.CurrentDomain.BaseDirectory , servicePath, fileName), Path.Combine(AppDomain.CurrentDomain.BaseDirectory , @"Source", fileName));//检查版本
             Start(serviceName,fileName,servicePath);//启动
         }
@@ -41,14 +41,14 @@ namespace FxCloudMonitorSetup
                     Hashtable states = new Hashtable();
                     // Install and Commit share the same state table. The service is started only
                     // after both have finished.
-                    AssemblyInstaller Installer = new AssemblyInstaller()
+                    AssemblyInstaller installer = new AssemblyInstaller()
                     {
                         UseNewContext = true,
                         Path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, servicePath, fileName),
                     };
-                    Installer.Install(states);
-                    Installer.Commit(states);
-                    Installer.Dispose();
+                    installer.Install(states);
+                    installer.Commit(states);
+                    installer.Dispose();
 
                     //启动服务
                     service.Start();
@@ -88,14 +88,14 @@ namespace FxCloudMonitorSetup
                     {
                         //安装服务
                         Hashtable states = new Hashtable();
-                        AssemblyInstaller Installer = new AssemblyInstaller()
+                        AssemblyInstaller installer = new AssemblyInstaller()
                         {
                             UseNewContext = true,
                             Path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, servicePath, fileName),
                         };
-                        Installer.Install(states);
-                        Installer.Commit(states);
-                        Installer.Dispose();
+                        installer.Install(states);
+                        installer.Commit(states);
+                        installer.Dispose();
 
                         //启动服务
                         service.Start();
@@ -179,21 +179,21 @@ namespace FxCloudMonitorSetup
             }
         }
 
-        private void Disponse(string serviceName, string servicePath)
+        private void Uninstall(string serviceName, string servicePath)
         {
             try
             {
                 if (ServiceIsExisted(serviceName))
                 {
                     Hashtable states = new Hashtable();
-                    AssemblyInstaller Installer = new AssemblyInstaller()
+                    AssemblyInstaller installer = new AssemblyInstaller()
                     {
                         UseNewContext = true,
                         Path = servicePath,
                     };
                     // The uninstall uses the legacy program file, so it needs that file to load.
-                    Installer.Uninstall(null);
-                    Installer.Dispose();
+                    installer.Uninstall(null);
+                    installer.Dispose();
                 }
             }
             catch (Exception ex)
