@@ -103,7 +103,7 @@ namespace DorviRel.LocalDB
         public void Insert<T>(T model) where T : class, new()
         {
             // collection name uses the class type name
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
 
             try
             {
@@ -131,7 +131,7 @@ namespace DorviRel.LocalDB
         {
             T model = new T();
             // collection name uses the class type name
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
 
             try
             {
@@ -158,7 +158,7 @@ namespace DorviRel.LocalDB
         public int Count<T>() where T : class, new()
         {
             T model = new T();
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
@@ -186,7 +186,7 @@ namespace DorviRel.LocalDB
         public int Count<T>(Expression<Func<T, bool>> express) where T : class, new()
         {
             T model = new T();
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
@@ -213,7 +213,7 @@ namespace DorviRel.LocalDB
         public List<T> QueryModels<T>() where T : class, new()
         {
             T model = new T();
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
@@ -235,7 +235,7 @@ namespace DorviRel.LocalDB
             int skip = 0, int limit = 1) where T : class, new()
         {
             T model = new T();
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
@@ -255,10 +255,10 @@ namespace DorviRel.LocalDB
         }
 
         public List<T> QueryModels<T>(Expression<Func<T, bool>> express,
-            int skip = 0, int limit = 2147483647) where T : class, new()
+            int skip = 0, int limit = int.MaxValue) where T : class, new()
         {
             T model = new T();
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
@@ -287,7 +287,7 @@ namespace DorviRel.LocalDB
         public bool IsExists<T>(Query query) where T : class, new()
         {
             T model = new T();
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
@@ -314,7 +314,7 @@ namespace DorviRel.LocalDB
         public bool IsExists<T>(Expression<Func<T, bool>> express) where T : class, new()
         {
             T model = new T();
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
@@ -340,7 +340,7 @@ namespace DorviRel.LocalDB
         /// <param name="model"></param>
         public bool Update<T>(Func<T, int> funcId, T model) where T : class, new()
         {
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
@@ -369,7 +369,7 @@ namespace DorviRel.LocalDB
         /// <param name="model"></param>
         public bool Update<T>(Func<T, Guid> funcId, T model) where T : class, new()
         {
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
@@ -400,7 +400,7 @@ namespace DorviRel.LocalDB
         /// <returns></returns>
         public bool Update<T>(int id, T model) where T : class, new()
         {
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
@@ -429,7 +429,7 @@ namespace DorviRel.LocalDB
         /// <returns></returns>
         public bool Update<T>(Guid id, T model) where T : class, new()
         {
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
@@ -458,7 +458,7 @@ namespace DorviRel.LocalDB
         /// <returns></returns>
         public bool Update<T>(string id, T model) where T : class, new()
         {
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
@@ -487,7 +487,7 @@ namespace DorviRel.LocalDB
         /// <returns></returns>
         public bool Update<T>(Func<T, string> funcId, T model) where T : class, new()
         {
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
@@ -516,14 +516,14 @@ namespace DorviRel.LocalDB
         public bool DropTable<T>() where T : class, new()
         {
             T model = new T();
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)
                 {
                     if (table != null)
                     {
-                        return (Convert.ToInt32(table.DeleteAll() < 0 ? 0 : 1) == 1);
+                        return table.DeleteAll() >= 0;
                     }
                 }
 
@@ -545,7 +545,7 @@ namespace DorviRel.LocalDB
         public int Delete<T>(Expression<Func<T, bool>> express) where T : class, new()
         {
             T model = new T();
-            LiteCollection<T> table = GetTable<T>(model.GetType().Name as string);
+            LiteCollection<T> table = GetTable<T>(model.GetType().Name);
             try
             {
                 lock (lockHelper)

@@ -44,12 +44,12 @@ namespace DorviRel.LocalDB
         /// </summary>
         private string CreateUserDirectory()
         {
-            string sysChatDir = UserPath;
-            if (!Directory.Exists(sysChatDir))
+            string userDir = UserPath;
+            if (!Directory.Exists(userDir))
             {
-                Directory.CreateDirectory(sysChatDir);
+                Directory.CreateDirectory(userDir);
             }
-            return sysChatDir;
+            return userDir;
         }
 
         /// <summary>
@@ -59,12 +59,12 @@ namespace DorviRel.LocalDB
         public static string GetDefaultDirectory()
         {
             // Environment.SpecialFolder.LocalApplicationData " 值指定用户本地用的应用程序数据。
-            string sysChatDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "REMOVED_TEXT_");
-            if (!Directory.Exists(sysChatDir))
+            string defaultDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "REMOVED_TEXT_");
+            if (!Directory.Exists(defaultDir))
             {
-                Directory.CreateDirectory(sysChatDir);
+                Directory.CreateDirectory(defaultDir);
             }
-            return sysChatDir;
+            return defaultDir;
         }
 
         /// <summary>

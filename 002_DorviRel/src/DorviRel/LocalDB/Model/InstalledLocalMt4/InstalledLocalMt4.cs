@@ -95,7 +95,7 @@ namespace DorviRel.LocalDB.Model.InstalledLocalMt4
             lock (this)
             {
                 // Queries the same store as Insert; matching is by substring.
-                return LiteDbUtils.CreateInstance(savePath).QueryModel<InstalledMt4Model>(q => q.MT4Name.Contains(mt4Name)) == null ? false : true;
+                return LiteDbUtils.CreateInstance(savePath).QueryModel<InstalledMt4Model>(q => q.MT4Name.Contains(mt4Name)) != null;
             }
         }
 

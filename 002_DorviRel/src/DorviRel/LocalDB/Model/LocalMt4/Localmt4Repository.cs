@@ -60,7 +60,7 @@ namespace DorviRel.LocalDB.Model.LocalMt4
             {
                 // Substring match, so "MT4" also matches "MT4 Demo"; true when any record's name
                 // contains mt4Name.
-                return LiteDbUtils.CreateInstance().QueryModel<LocalMt4Model>(q => q.Mt4Name.Contains(mt4Name)) == null ? false : true;
+                return LiteDbUtils.CreateInstance().QueryModel<LocalMt4Model>(q => q.Mt4Name.Contains(mt4Name)) != null;
             }
         }
 
