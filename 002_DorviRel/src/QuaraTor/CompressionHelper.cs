@@ -12,9 +12,9 @@ namespace QuaraTor
     public class CompressionHelper
     {
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public static byte[] GZipCompress(byte[] str)
+        public static byte[] GZipCompress(byte[] data)
         {
-            if (str == null)
+            if (data == null)
             {
                 return null;
             }
@@ -28,7 +28,7 @@ namespace QuaraTor
                 using (GZipStream zip = new Ionic.Zlib.GZipStream(ms, CompressionMode.Compress, CompressionLevel.BestCompression))
                 {
 
-                    zip.Write(str, 0, str.Length);
+                    zip.Write(data, 0, data.Length);
 
                 }
                 return ms.ToArray();
@@ -36,20 +36,20 @@ namespace QuaraTor
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public static byte[] GZipDeCompress(byte[] str)
+        public static byte[] GZipDeCompress(byte[] data)
         {
-            if (str == null)
+            if (data == null)
             {
                 return null;
             }
             // Empty input returns an empty array, because decompressing zero bytes would fail on
             // the missing gzip header. Data that is not gzip still throws.
-            if (str.Length == 0)
+            if (data.Length == 0)
             {
                 return new byte[0];
             }
 
-            using (MemoryStream input = new MemoryStream(str))
+            using (MemoryStream input = new MemoryStream(data))
             using (MemoryStream ms = new MemoryStream())
             {
 

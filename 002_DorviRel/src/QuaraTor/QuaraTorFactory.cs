@@ -16,7 +16,7 @@ namespace QuaraTor
 {
     public abstract class QuaraTorFactory<ResponseEntity> where ResponseEntity : class, new()
     {
-        private int RequesTimeOut = 10;
+        private int RequestTimeOut = 10;
         protected string _WebApiUrl { get; set; }
         protected string _DefaultUrl { get; set; }
 
@@ -41,11 +41,11 @@ namespace QuaraTor
                 timeout = ConfigurationManager.AppSettings["RequesTimeOut"];
             }
             int to = 10;
-            // When TryParse fails, the default already in RequesTimeOut stays, even though "to" is
+            // When TryParse fails, the default already in RequestTimeOut stays, even though "to" is
             // reset to 0.
             if (timeout != string.Empty && int.TryParse(timeout, out to))
             {
-                RequesTimeOut = to;
+                RequestTimeOut = to;
             }
 
             if (AppUrl != null)
@@ -131,7 +131,7 @@ namespace QuaraTor
                 //指定 TimeOut
                 if (!_httpClient.DefaultRequestHeaders.Contains("TimeOut"))
                 {
-                    _httpClient.DefaultRequestHeaders.TryAddWithoutValidation("TimeOut", RequesTimeOut.ToString());
+                    _httpClient.DefaultRequestHeaders.TryAddWithoutValidation("TimeOut", RequestTimeOut.ToString());
                 }
             }
             catch { }
@@ -193,13 +193,11 @@ namespace QuaraTor
         /// </summary>
         private HttpContent JsonContent<TSendEntity>(TSendEntity content) where TSendEntity : class, new()
         {
-            HttpContent m_content;
             // A null TSendEntity is serialized as the JSON text "null", not as an empty body.
-            m_content = new StringContent(JsonConvert.SerializeObject(content))
+            return new StringContent(JsonConvert.SerializeObject(content))
             {
                 Headers = { ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/json") }
             };
-            return m_content;
         }
         /// <summary>
         /// A null content sequence makes FormUrlEncodedContent throw, and inside the callers' tasks
@@ -207,12 +205,10 @@ namespace QuaraTor
         /// </summary>
         private HttpContent FormUrlContent(IEnumerable<KeyValuePair<string, string>> content)
         {
-            HttpContent m_content;
-            m_content = new FormUrlEncodedContent(content)
+            return new FormUrlEncodedContent(content)
             {
                 Headers = { ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/x-www-form-urlencoded") }
             };
-            return m_content;
         }
         #endregion
 
@@ -263,7 +259,7 @@ namespace QuaraTor
             }
             catch (Exception ex)
             {
-                RequestFailt(Method, ex.Message, CallBack);
+                RequestFailed(Method, ex.Message, CallBack);
             }
             finally
             {
@@ -311,18 +307,18 @@ namespace QuaraTor
                                             CallBack.Invoke(new ResponseEntity());
                                         }
                                     }
-                                }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
+                                }).ContinueWith(readFault => RequestFailed(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                             }
                             else
                             {
                                 // response.Content is formatted through ToString, so this message
                                 // holds the content type name, not the body text.
-                                RequestFailt(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
+                                RequestFailed(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
                             }
                         }
                         else
                         {
-                            RequestFailt(Method, string.Format("Status:{0}, IsFaulted:{1}", getTask.Status, getTask.Exception != null ? getTask.Exception.ToString() : "none"), CallBack);
+                            RequestFailed(Method, string.Format("Status:{0}, IsFaulted:{1}", getTask.Status, getTask.Exception != null ? getTask.Exception.ToString() : "none"), CallBack);
                         }
                     });
                 }
@@ -534,16 +530,16 @@ namespace QuaraTor
                                         CallBack.Invoke(new ResponseEntity());
                                     }
                                 }
-                            }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
+                            }).ContinueWith(readFault => RequestFailed(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                         }
                         else
                         {
-                            RequestFailt(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
+                            RequestFailed(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
                         }
                     }
                     else
                     {
-                        RequestFailt(Method, string.Format("Status:{0}, IsFaulted:{1}", postTask.Status, postTask.Exception != null ? postTask.Exception.ToString() : "none"), CallBack);
+                        RequestFailed(Method, string.Format("Status:{0}, IsFaulted:{1}", postTask.Status, postTask.Exception != null ? postTask.Exception.ToString() : "none"), CallBack);
                     }
                 });
             });
@@ -586,16 +582,16 @@ namespace QuaraTor
                                         CallBack.Invoke(new ResponseEntity());
                                     }
                                 }
-                            }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
+                            }).ContinueWith(readFault => RequestFailed(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                         }
                         else
                         {
-                            RequestFailt(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
+                            RequestFailed(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
                         }
                     }
                     else
                     {
-                        RequestFailt(Method, string.Format("Status:{0}, IsFaulted:{1}", postTask.Status, postTask.Exception != null ? postTask.Exception.ToString() : "none"), CallBack);
+                        RequestFailed(Method, string.Format("Status:{0}, IsFaulted:{1}", postTask.Status, postTask.Exception != null ? postTask.Exception.ToString() : "none"), CallBack);
                     }
                 });
             });
@@ -637,16 +633,16 @@ namespace QuaraTor
                                         CallBack.Invoke(new ResponseEntity());
                                     }
                                 }
-                            }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
+                            }).ContinueWith(readFault => RequestFailed(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                         }
                         else
                         {
-                            RequestFailt(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
+                            RequestFailed(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
                         }
                     }
                     else
                     {
-                        RequestFailt(Method, string.Format("Status:{0}, IsFaulted:{1}", postTask.Status, postTask.Exception != null ? postTask.Exception.ToString() : "none"), CallBack);
+                        RequestFailed(Method, string.Format("Status:{0}, IsFaulted:{1}", postTask.Status, postTask.Exception != null ? postTask.Exception.ToString() : "none"), CallBack);
                     }
                 });
             });
@@ -690,7 +686,7 @@ namespace QuaraTor
                 }
                 catch (Exception ex)
                 {
-                    RequestFailt(Method, ex.Message, CallBack);
+                    RequestFailed(Method, ex.Message, CallBack);
                 }
                 finally
                 {
@@ -740,16 +736,16 @@ namespace QuaraTor
                                             CallBack.Invoke(new ResponseEntity());
                                         }
                                     }
-                                }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
+                                }).ContinueWith(readFault => RequestFailed(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                             }
                             else
                             {
-                                RequestFailt(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
+                                RequestFailed(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
                             }
                         }
                         else
                         {
-                            RequestFailt(Method, string.Format("Status:{0}, IsFaulted:{1}", postTask.Status, postTask.Exception != null ? postTask.Exception.ToString() : "none"), CallBack);
+                            RequestFailed(Method, string.Format("Status:{0}, IsFaulted:{1}", postTask.Status, postTask.Exception != null ? postTask.Exception.ToString() : "none"), CallBack);
                         }
                     });
                 }
@@ -800,16 +796,16 @@ namespace QuaraTor
                                             CallBack.Invoke(new ResponseEntity());
                                         }
                                     }
-                                }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
+                                }).ContinueWith(readFault => RequestFailed(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                             }
                             else
                             {
-                                RequestFailt(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
+                                RequestFailed(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
                             }
                         }
                         else
                         {
-                            RequestFailt(Method, string.Format("Status:{0}, IsFaulted:{1}", deleteTask.Status, deleteTask.Exception != null ? deleteTask.Exception.ToString() : "none"), CallBack);
+                            RequestFailed(Method, string.Format("Status:{0}, IsFaulted:{1}", deleteTask.Status, deleteTask.Exception != null ? deleteTask.Exception.ToString() : "none"), CallBack);
                         }
                     });
                 }
@@ -863,16 +859,16 @@ namespace QuaraTor
                                             CallBack.Invoke(new ResponseEntity());
                                         }
                                     }
-                                }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
+                                }).ContinueWith(readFault => RequestFailed(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                             }
                             else
                             {
-                                RequestFailt(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
+                                RequestFailed(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
                             }
                         }
                         else
                         {
-                            RequestFailt(Method, string.Format("Status:{0}, IsFaulted:{1}", deleteTask.Status, deleteTask.Exception != null ? deleteTask.Exception.ToString() : "none"), CallBack);
+                            RequestFailed(Method, string.Format("Status:{0}, IsFaulted:{1}", deleteTask.Status, deleteTask.Exception != null ? deleteTask.Exception.ToString() : "none"), CallBack);
                         }
                     });
                 }
@@ -922,16 +918,16 @@ namespace QuaraTor
                                         CallBack.Invoke(new ResponseEntity());
                                     }
                                 }
-                            }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
+                            }).ContinueWith(readFault => RequestFailed(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                         }
                         else
                         {
-                            RequestFailt(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
+                            RequestFailed(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
                         }
                     }
                     else
                     {
-                        RequestFailt(Method, string.Format("Status:{0}, IsFaulted:{1}", putTask.Status, putTask.Exception != null ? putTask.Exception.ToString() : "none"), CallBack);
+                        RequestFailed(Method, string.Format("Status:{0}, IsFaulted:{1}", putTask.Status, putTask.Exception != null ? putTask.Exception.ToString() : "none"), CallBack);
                     }
                 });
             });
@@ -975,16 +971,16 @@ namespace QuaraTor
                                         CallBack.Invoke(new ResponseEntity());
                                     }
                                 }
-                            }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
+                            }).ContinueWith(readFault => RequestFailed(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                         }
                         else
                         {
-                            RequestFailt(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
+                            RequestFailed(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
                         }
                     }
                     else
                     {
-                        RequestFailt(Method, string.Format("Status:{0}, IsFaulted:{1}", putTask.Status, putTask.Exception != null ? putTask.Exception.ToString() : "none"), CallBack);
+                        RequestFailed(Method, string.Format("Status:{0}, IsFaulted:{1}", putTask.Status, putTask.Exception != null ? putTask.Exception.ToString() : "none"), CallBack);
                     }
                 });
             });
@@ -1030,16 +1026,16 @@ namespace QuaraTor
                                             CallBack.Invoke(new ResponseEntity());
                                         }
                                     }
-                                }).ContinueWith(readFault => RequestFailt(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
+                                }).ContinueWith(readFault => RequestFailed(Method, readFault.Exception.ToString(), CallBack), TaskContinuationOptions.OnlyOnFaulted);
                             }
                             else
                             {
-                                RequestFailt(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
+                                RequestFailed(Method, string.Format("Status Code:{0}, Body:{1}", response.StatusCode, response.Content), CallBack);
                             }
                         }
                         else
                         {
-                            RequestFailt(Method, string.Format("Status:{0}, IsFaulted:{1}", putTask.Status, putTask.Exception != null ? putTask.Exception.ToString() : "none"), CallBack);
+                            RequestFailed(Method, string.Format("Status:{0}, IsFaulted:{1}", putTask.Status, putTask.Exception != null ? putTask.Exception.ToString() : "none"), CallBack);
                         }
                     });
                 }
@@ -1099,7 +1095,7 @@ namespace QuaraTor
                 }
                 catch (Exception ex)
                 {
-                    RequestFailt(Method, ex.Message, CallBack);
+                    RequestFailed(Method, ex.Message, CallBack);
                 }
             });
         }
@@ -1111,7 +1107,7 @@ namespace QuaraTor
         /// Any failure reported through here still calls the callback, with a new entity instead of
         /// null, so callers cannot tell a failed request from an empty reply.
         /// </summary>
-        private void RequestFailt(string Method, string FailMsg, Action<ResponseEntity> CallBack)
+        private void RequestFailed(string Method, string FailMsg, Action<ResponseEntity> CallBack)
         {
             PrintDebug(Method, FailMsg);
             if (CallBack != null)
@@ -1134,9 +1130,7 @@ namespace QuaraTor
 
         private string JsonContentDebug<TSendEntity>(TSendEntity content) where TSendEntity : class, new()
         {
-            string m_content;
-            m_content = JsonConvert.SerializeObject(content);
-            return m_content;
+            return JsonConvert.SerializeObject(content);
         }
         #endregion
     }
