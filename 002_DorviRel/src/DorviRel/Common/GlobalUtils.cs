@@ -85,10 +85,10 @@ namespace DorviRel.Common
             // resolution fails.
             foreach (System.Net.IPAddress _IPAddress in System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName()).AddressList)
             {
-                // "InterNetwork" is the AddressFamily name for IPv4. The loop keeps overwriting,
+                // InterNetwork is the AddressFamily of IPv4. The loop keeps overwriting,
                 // so with several IPv4 adapters the last one listed wins, and with none the result
                 // is an empty string.
-                if (_IPAddress.AddressFamily.ToString() == "InterNetwork")
+                if (_IPAddress.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork)
                 {
                     AddressIP = _IPAddress.ToString();
                 }

@@ -88,16 +88,16 @@ namespace DorviRel.Common
         /// <summary>
         /// Defaults to false until something assigns it.
         /// </summary>
-        private static bool _isNull = false;
+        private static bool _isAccountEmpty = false;
         /// <summary>
         /// 是否为空
         /// </summary>
         public static bool IsAccountEmpty
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return _isNull; }
+            get { return _isAccountEmpty; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { _isNull = value; }
+            set { _isAccountEmpty = value; }
         }
 
         private static string _officialWebURL;
@@ -223,13 +223,13 @@ namespace DorviRel.Common
             set { _tradingExpertUrl = value; }
         }
 
-        private static string _supervisetUrl = "http://www.portal.example/jrjz?type=3";
+        private static string _superviseQueryUrl = "http://www.portal.example/jrjz?type=3";
         public static string SuperviseQueryUrl
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return _supervisetUrl; }
+            get { return _superviseQueryUrl; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { _supervisetUrl = value; }
+            set { _superviseQueryUrl = value; }
         }
 
         private static string _viewResult;
@@ -250,13 +250,13 @@ namespace DorviRel.Common
             set { _helpUrl = value; }
         }
 
-        private static string _historyLogHelper;
+        private static string _historyLogUrl;
         public static string HistoryLogUrl
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get { return _historyLogHelper; }
+            get { return _historyLogUrl; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { _historyLogHelper = value; }
+            set { _historyLogUrl = value; }
         }
 
         private static string _serviceName = "";

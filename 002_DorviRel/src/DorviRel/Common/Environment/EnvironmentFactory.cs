@@ -51,26 +51,26 @@ namespace DorviRel.Common.Environment
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReCreate(ServiceModel model)
         {
-            Environment evn = Create();
+            Environment env = Create();
 
             foreach (Service s in model.ServiceInfos)
             {
                 switch (s.ServiceId)
                 {
                     case 1:
-                        evn.MasterApi = string.Format("{0}/Master/", s.Host);
+                        env.MasterApi = string.Format("{0}/Master/", s.Host);
                         break;
                     case 6:
-                        evn.ApiUrl = string.Format("{0}/CalvaLiaServer/", s.Host);
-                        evn.FileApi = string.Format("{0}/CalvaLiaServer/", s.Host);
+                        env.ApiUrl = string.Format("{0}/CalvaLiaServer/", s.Host);
+                        env.FileApi = string.Format("{0}/CalvaLiaServer/", s.Host);
                         break;
                     case 18:
-                        evn.WebLoginApi = string.Format("{0}/CalvaLiaServer/", s.Host);
+                        env.WebLoginApi = string.Format("{0}/CalvaLiaServer/", s.Host);
                         break;
                     case 33:
-                        evn.BaseUpdateUrl = s.Host;
-                        evn.UpdateDataUrl = string.Format("{0}/SoftAdmin/getsoftdata", evn.BaseUpdateUrl);
-                        evn.UpdateResUrl = string.Format("{0}/SoftAdmin/getsoftres", evn.BaseUpdateUrl);
+                        env.BaseUpdateUrl = s.Host;
+                        env.UpdateDataUrl = string.Format("{0}/SoftAdmin/getsoftdata", env.BaseUpdateUrl);
+                        env.UpdateResUrl = string.Format("{0}/SoftAdmin/getsoftres", env.BaseUpdateUrl);
                         break;
                 }
             }

@@ -90,21 +90,19 @@ namespace DorviRel.Common.Extension
         public static string ChineseCap(this string ChineseStr)
         {
             string STheOne = string.Empty;
-            byte[] ZW = new byte[2];
-            long i, j;
+            byte[] ZW;
+            long i;
             string CnStr = string.Empty;
             string CnChar = string.Empty;
             for (int j1 = 0; j1 <= ChineseStr.Length - 1; j1++)
             {
-                CnStr = ChineseStr.Substring(j1, 1).ToString();
+                CnStr = ChineseStr.Substring(j1, 1);
                 ZW = System.Text.Encoding.Default.GetBytes(CnStr);
                 if (ZW.Length == 2)
                 {
                     // A code outside every range below adds no letter.
                     CnChar = string.Empty;
-                    int i1 = (short)(ZW[0]);
-                    int k = (short)(ZW[1]);
-                    i = i1 * 256 + k;
+                    i = ZW[0] * 256 + ZW[1];
                     if ((i >= 45217) && (i <= 45252))
                     {
                         CnChar = "A";
