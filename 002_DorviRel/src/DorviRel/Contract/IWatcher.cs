@@ -8,7 +8,7 @@ namespace DorviRel.Contract
         /// <summary>
         /// 初始化日志目录
         /// </summary>
-        void initLogs(string[] bNs);
+        void initLogs(string[] brokerNames);
 
         /// <summary>
         /// 加载其它

@@ -51,8 +51,8 @@ namespace ZenbeRix.Factory
         /// <summary>
         /// 初始化监控
         /// </summary>
-        /// <param name="bNs"></param>
-        public virtual void initLogs(string[] bNs)
+        /// <param name="brokerNames"></param>
+        public virtual void initLogs(string[] brokerNames)
         {
         }
 
@@ -82,14 +82,14 @@ namespace ZenbeRix.Factory
         /// <summary>
         /// 根据服务器名称搜寻
         /// </summary>
-        /// <param name="bNs"></param>
-        protected virtual void SearchByRegedit(string[] bNs)
+        /// <param name="brokerNames"></param>
+        protected virtual void SearchByRegedit(string[] brokerNames)
         {
             try
             {
                 // A null or empty name list skips the registry scan entirely, so regmods stays
                 // empty and later broker names come straight from the ini files.
-                if (null != bNs && 0 != bNs.Length)
+                if (null != brokerNames && 0 != brokerNames.Length)
                 {
                     // Both registry views are read because 32-bit and 64-bit installers write
                     // their uninstall entries to different views; an entry present in both is
@@ -100,7 +100,7 @@ namespace ZenbeRix.Factory
                     if (regmods.Count > 0)
                     {
                         string path = string.Empty;
-                        foreach (var item in bNs)
+                        foreach (var item in brokerNames)
                         {
                             // A requested name matches either the uninstall key name or its
                             // display name; only the first match is used.
@@ -208,7 +208,7 @@ namespace ZenbeRix.Factory
                                     brokerName = brokerName.Substring(brokerName.LastIndexOf(".")+1);
                                     // Runs after SearchByRegedit so registry key names found there
                                     // can be turned into display names.
-                                    brokerName = ReBorkerName(brokerName);
+                                    brokerName = ReBrokerName(brokerName);
                                     logPath = Path.Combine(item.FullName, SystemStaticInfo.LogPath);
                                     // The log folder is created when missing so that a watcher can
                                     // be started on it.
@@ -234,7 +234,7 @@ namespace ZenbeRix.Factory
         /// 重新获取名称
         /// </summary>
         /// <returns></returns>
-        private string ReBorkerName(string name)
+        private string ReBrokerName(string name)
         {
             // With an empty regmods the name from the ini file is returned unchanged.
             if (null != regmods && 0 < regmods.Count)

@@ -22,29 +22,29 @@ namespace ZenbeRix.Factory
         /// <summary>
         /// 初始化8位logs
         /// </summary>
-        /// <param name="bNs"></param>
-        public override void initLogs(string[] bNs)
+        /// <param name="brokerNames"></param>
+        public override void initLogs(string[] brokerNames)
         {
             // Registry search first, so the application-folder search can map key names to display
             // names through regmods.
-            SearchByRegedit(bNs);
+            SearchByRegedit(brokerNames);
             SearchByApp();
         }
 
         /// <summary>
         /// 搜索注册表
         /// </summary>
-        private void SearchRegedit(string[] bNs)
+        private void SearchRegedit(string[] brokerNames)
         {
             // Only the default registry view of HKLM is read here, unlike the base class, which
             // reads both views.
             string softPath = @"Software\Microsoft\Windows\CurrentVersion\Uninstall";
             string regPath = string.Empty;
             string path = string.Empty;
-            foreach (var item in bNs)
+            foreach (var item in brokerNames)
             {
-                // Each name in bNs is used directly as the uninstall subkey name and later as the
-                // broker name.
+                // Each name in brokerNames is used directly as the uninstall subkey name and later
+                // as the broker name.
                 regPath = Path.Combine(softPath, item);
                 RegistryKey reg = Registry.LocalMachine.OpenSubKey(regPath);
                 if (null != reg)

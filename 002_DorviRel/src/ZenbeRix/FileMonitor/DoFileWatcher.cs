@@ -1,6 +1,6 @@
 using DorviRel.API.Ocs;
 using DorviRel.Common;
-using ZenbeRix.FileWather;
+using ZenbeRix.FileWatcher;
 using ZenbeRix.Win32;
 using System;
 using System.Collections.Generic;
@@ -16,7 +16,7 @@ namespace ZenbeRix.FileMonitor
         private string TempLogPath;
         private string DataPath;
         private Regex regex;
-        private ZenbeRix.FileWather.FileSysWather w;
+        private FileSysWatcher watcher;
         private string Mt4Name;
         private string Path;
 
@@ -76,12 +76,12 @@ namespace ZenbeRix.FileMonitor
         {
             try
             {
-                w = new FileWather.FileSysWather(Path, "*.txt", false);
-                w.OnCreated += new FileSystemEventHandler(FileCreate_Event);
-                w.OnRenamed += new RenamedEventHandler(ReName_Event);
-                w.OnChanged += new FileSystemEventHandler(FileChange_Event);
-                w.OnDeleted += new FileSystemEventHandler(FileDelete_Event);
-                w.Start();
+                watcher = new FileSysWatcher(Path, "*.txt", false);
+                watcher.OnCreated += new FileSystemEventHandler(FileCreate_Event);
+                watcher.OnRenamed += new RenamedEventHandler(ReName_Event);
+                watcher.OnChanged += new FileSystemEventHandler(FileChange_Event);
+                watcher.OnDeleted += new FileSystemEventHandler(FileDelete_Event);
+                watcher.Start();
             }
             catch (Exception ex)
             {
@@ -93,9 +93,9 @@ namespace ZenbeRix.FileMonitor
         {
             try
             {
-                // w is null if DoWatcher never ran or failed before assignment; errors from
+                // watcher is null if DoWatcher never ran or failed before assignment; errors from
                 // stopping are ignored.
-                w?.Stop();
+                watcher?.Stop();
             }
             catch
             {
@@ -206,7 +206,7 @@ namespace ZenbeRix.FileMonitor
         {
             try
             {
-                List<string> conents = new List<string>();
+                List<string> contents = new List<string>();
                 bool isOverStep=false;
                 string str = "",str1="";
                 // FileShare.ReadWrite lets the source be read while another process still has it
@@ -231,11 +231,11 @@ namespace ZenbeRix.FileMonitor
                                     // everything queued so far.
                                     if (!isHasContent(targetPath, str))
                                     {
-                                        conents.Add(str);
+                                        contents.Add(str);
                                     }
                                     else
                                     {
-                                        conents.Clear();
+                                        contents.Clear();
                                     }
                                 }
                             }
@@ -246,7 +246,7 @@ namespace ZenbeRix.FileMonitor
                                 // repeated within the new part is queued each time.
                                 if(!isHasContent(targetPath, str))
                                 {
-                                    conents.Add(str);
+                                    contents.Add(str);
                                 }
                             }
                         }
@@ -261,9 +261,9 @@ namespace ZenbeRix.FileMonitor
                     targetFStream.Close();
                     targetFStream.Dispose();
                 }
-                if (isOverStep && conents.Count > 0)
+                if (isOverStep && contents.Count > 0)
                 {
-                    Writer(targetPath, conents);
+                    Writer(targetPath, contents);
                 }
             }
             catch(Exception ex)
@@ -309,7 +309,7 @@ namespace ZenbeRix.FileMonitor
         /// </summary>
         private bool isHasContent(string targetPath, string content)
         {
-            bool isHashCnt = false;
+            bool found = false;
             try
             {
                 using (FileStream targetFStream = new FileStream(targetPath,
@@ -322,7 +322,7 @@ namespace ZenbeRix.FileMonitor
                             string str = streamRead.ReadLine();
                             if (content == str)
                             {
-                                isHashCnt = true;
+                                found = true;
                                 break;
                             }
                         }
@@ -337,7 +337,7 @@ namespace ZenbeRix.FileMonitor
             {
                 ShowError(ex, "读取日志内容是否存在出错出错");
             }
-            return isHashCnt;
+            return found;
         }
 
 

@@ -18,7 +18,7 @@ namespace ZenbeRix.Win32
         private static readonly object lockHelper = new object();
         private string _appPath;
         private string _localAppPath;
-        private string _filiter;
+        private string _filter;
         /// <summary>
         /// Windows known-folder identifiers in the form SHGetKnownFolderPath accepts as rfid.
         /// </summary>
@@ -146,7 +146,7 @@ namespace ZenbeRix.Win32
         private StaticInfo()
         {
             // The default filter pattern lists both letter cases, separated by a pipe.
-            this.Filiter = "*.EXE|*.exe";
+            this.Filter = "*.EXE|*.exe";
         }
         public static StaticInfo CreateInstance()
         {
@@ -227,26 +227,26 @@ namespace ZenbeRix.Win32
             // Only ApplicationData selects the roaming key; every other SpecialFolder value,
             // LocalApplicationData or Desktop alike, selects the local key. Both keys share the
             // same prefix and differ only in their suffix.
-            var fldr = (folder == Environment.SpecialFolder.ApplicationData)?"TORVEVIA."+"Force_RemoteAppData": "TORVEVIA." + "Force_RemoteLocalAppData";
+            var key = (folder == Environment.SpecialFolder.ApplicationData)?"TORVEVIA."+"Force_RemoteAppData": "TORVEVIA." + "Force_RemoteLocalAppData";
             // The mapping file "mappath" has no extension and is resolved against the AppDomain
             // base directory, not the working directory. This matters because a Windows service
             // normally starts with the system directory as its working directory.
-            return JsonFileHelper.GetJson(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mappath"), fldr);
+            return JsonFileHelper.GetJson(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mappath"), key);
         }
 
         /// <summary>
         /// The filter has a public setter on a shared instance, so a change made by one caller is
         /// visible to all other callers.
         /// </summary>
-        public string Filiter
+        public string Filter
         {
             get
             {
-                return this._filiter;
+                return this._filter;
             }
             set
             {
-                this._filiter = value;
+                this._filter = value;
             }
         }
     }

@@ -1,11 +1,11 @@
 using System.IO;
 
-namespace ZenbeRix.FileWather
+namespace ZenbeRix.FileWatcher
 {
     /// <summary>
     /// 目录监听
     /// </summary>
-    public class FileSysWather
+    public class FileSysWatcher
     {
         private FileSystemWatcher watcher;
 
@@ -14,7 +14,7 @@ namespace ZenbeRix.FileWather
         public event FileSystemEventHandler OnDeleted;
         public event RenamedEventHandler OnRenamed;
 
-        public FileSysWather(string path, string filter, bool includeSubdirectories)
+        public FileSysWatcher(string path, string filter, bool includeSubdirectories)
         {
             watcher = new FileSystemWatcher(path, filter) { IncludeSubdirectories = includeSubdirectories };
             watcher.Created += (s, e) => OnCreated?.Invoke(s, e);
