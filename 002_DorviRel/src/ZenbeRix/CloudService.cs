@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.ServiceProcess;
-using ZenbeRix;
 using DorviRel.API.Ocs;
 using ZenbeRix.Win32;
 using FenroDex;

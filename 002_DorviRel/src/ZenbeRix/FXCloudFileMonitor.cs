@@ -45,19 +45,19 @@ namespace ZenbeRix
 
         public static FXCloudFileMonitor CreateInstance()
         {
-            if (FXCloudFileMonitor._instance == null)
+            if (_instance == null)
             {
-                lock (FXCloudFileMonitor.lockHelper)
+                lock (lockHelper)
                 {
                     // Checked again inside the lock because another thread may have created the
                     // instance between the first check and taking the lock.
-                    if (FXCloudFileMonitor._instance == null)
+                    if (_instance == null)
                     {
-                        FXCloudFileMonitor._instance = new FXCloudFileMonitor();
+                        _instance = new FXCloudFileMonitor();
                     }
                 }
             }
-            return FXCloudFileMonitor._instance;
+            return _instance;
         }
 
         public void Start(Action _failStart)
