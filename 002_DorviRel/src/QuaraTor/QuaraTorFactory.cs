@@ -563,7 +563,7 @@ namespace QuaraTor
                     if (postTask.Status == TaskStatus.RanToCompletion)
                     {
                         // This logs only after the request completes, so a failed send logs
-                        // through RequestFailt alone.
+                        // through RequestFailed alone.
                         PrintDebug(string.Format("URL:{0}/{1},Body:{2}", _WebApiUrl, Method, JsonContentDebug<TSendEntity>(content)));
                         var response = postTask.Result;
                         if (response.IsSuccessStatusCode)
@@ -1054,7 +1054,7 @@ namespace QuaraTor
         /// This overload bypasses the shared HttpClient, so none of the default headers or the gzip
         /// handler apply. It uses WebRequest with its own 30-second timeout and a body written
         /// directly. All errors, including non-2xx replies that GetResponse throws as WebException,
-        /// reach CallBack through RequestFailt.
+        /// reach CallBack through RequestFailed.
         /// </summary>
         public void ASyncHttpDelete<TSendEntity>(string Method, TSendEntity content, Action<ResponseEntity> CallBack, bool KeepAlive = false)
         {
