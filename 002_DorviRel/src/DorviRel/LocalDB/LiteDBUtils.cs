@@ -105,20 +105,13 @@ namespace DorviRel.LocalDB
             // collection name uses the class type name
             LiteCollection<T> table = GetTable<T>(model.GetType().Name);
 
-            try
+            // Unlike the queries, a failed insert reaches the caller: it must learn that the model was not saved.
+            lock (lockHelper)
             {
-                lock (lockHelper)
+                if (table != null)
                 {
-                    if (table != null)
-                    {
-                        table.Insert(model);
-                    }
+                    table.Insert(model);
                 }
-            }
-            catch
-            {
-                // The caller must learn that the model was not saved.
-                throw;
             }
         }
 
@@ -133,20 +126,13 @@ namespace DorviRel.LocalDB
             // collection name uses the class type name
             LiteCollection<T> table = GetTable<T>(model.GetType().Name);
 
-            try
+            // Unlike the queries, a failed insert reaches the caller: it must learn that the models were not all saved.
+            lock (lockHelper)
             {
-                lock (lockHelper)
+                if (table != null)
                 {
-                    if (table != null)
-                    {
-                        table.Insert(models);
-                    }
+                    table.Insert(models);
                 }
-            }
-            catch
-            {
-                // The caller must learn that the models were not all saved.
-                throw;
             }
         }
 
