@@ -153,7 +153,8 @@ namespace FxCloudMonitor.Tests
             {
                 typeof(CloudService).GetMethod("CurrentDomain_UnhandledException", BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(service, new object[] { null, new UnhandledExceptionEventArgs(new InvalidOperationException("crash 5"), false) });
-                Assert.True(cloud.WaitForReport("crash 5"));
+                // The handler returns only once the report is answered, so it is stored already.
+                Assert.Contains(cloud.Reports(), r => (string)r["ErrName"] == "crash 5" && (int)r["ErrType"] == 7);
             }
         }
 
