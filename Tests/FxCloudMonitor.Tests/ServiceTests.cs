@@ -30,9 +30,17 @@ namespace FxCloudMonitor.Tests
             return Path.Combine(cloud.Local, "MonitorLog", EncryptUtil.Md532(terminal.ToLower()), Today);
         }
 
+        /// <summary>
+        /// Reads the copy sharing it for writing: under Mono, File.ReadAllLines would make the
+        /// service's append fail with a sharing violation while the test polls.
+        /// </summary>
         private static bool Holds(string file, string line)
         {
-            return File.Exists(file) && File.ReadAllLines(file).Contains(line);
+            if (!File.Exists(file)) return false;
+            using (var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                return reader.ReadToEnd().Split('\n').Contains(line);
+            }
         }
 
         private static string Logs(string folder, string firstLine)
