@@ -1,7 +1,5 @@
 using System;
-using DorviRel.Model;
-using QuaraTor;
-using QuaraTor.HttpUtils;
+using DorviRel.API.Ocs;
 
 namespace FenroDex
 {
@@ -12,17 +10,7 @@ namespace FenroDex
     {
         public static void ShowError(Exception ex)
         {
-            try
-            {
-                MasterHttpHelper<ReturnModel>.CreateInstance(null).SyncHttpPost(@"/WSOCSErrorInfo/PostOCSError", new ErrorLogModel()
-                {
-                    ErrDate = DateTime.Now,
-                    ErrType = 7,      //ErrType枚举中为外部API错误
-                    ErrMsg = ex.ToString(),
-                    ErrName = ex.Message
-                }, null);
-            }
-            catch (QuaraTorException) { }
+            OCSErrorApi.CreateInstance().SyncPostError(ex);
         }
     }
 }

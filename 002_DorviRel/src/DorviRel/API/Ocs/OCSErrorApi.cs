@@ -33,17 +33,35 @@ namespace DorviRel.API.Ocs
         {
             if (ex != null)
             {
-                ErrorLogModel errModel = new ErrorLogModel()
-                {
-                    ErrDate = DateTime.Now,
-                    ErrType = 7,      //ErrType枚举中为外部API错误
-                    ErrMsg = ex.ToString(),
-                    ErrName = string.IsNullOrEmpty(des) ? ex.Message : string.Format("【{0}】{1}", des, ex.Message)
-                };
                 // Fire-and-forget: the empty callback discards the server's reply, so a failed
                 // report is never surfaced.
-                HttpUtils.MasterHttpHelper<ReturnModel>.CreateInstance(null).ASyncHttpPost<ErrorLogModel>(@"/WSOCSErrorInfo/PostOCSError", errModel, x=>{ }, false);
+                HttpUtils.MasterHttpHelper<ReturnModel>.CreateInstance(null).ASyncHttpPost<ErrorLogModel>(@"/WSOCSErrorInfo/PostOCSError", ErrorModel(ex, des), x=>{ }, false);
             }
+        }
+
+        /// <summary>
+        /// The same report as PostError, but it returns only once the server has answered or the
+        /// request has failed, so a report sent just before the process ends still arrives. A
+        /// failed report is not surfaced either.
+        /// </summary>
+        public void SyncPostError(Exception ex)
+        {
+            try
+            {
+                HttpUtils.MasterHttpHelper<ReturnModel>.CreateInstance(null).SyncHttpPost(@"/WSOCSErrorInfo/PostOCSError", ErrorModel(ex, ""), null);
+            }
+            catch (QuaraTorException) { }
+        }
+
+        private static ErrorLogModel ErrorModel(Exception ex, string des)
+        {
+            return new ErrorLogModel()
+            {
+                ErrDate = DateTime.Now,
+                ErrType = 7,      //ErrType枚举中为外部API错误
+                ErrMsg = ex.ToString(),
+                ErrName = string.IsNullOrEmpty(des) ? ex.Message : string.Format("【{0}】{1}", des, ex.Message)
+            };
         }
     }
 }
